@@ -6,12 +6,6 @@ using System.IO;
 using GoogleMobileAds.Api;
 
 [Serializable()]
-class Settings
-{
-    public bool SoundIsOn;
-}
-
-[Serializable()]
 class AdConsent
 {
     public bool agreed;
@@ -67,7 +61,7 @@ public static class ApplicationStatic
 {
     static bool environmentSet = false;
     public static int[] playerMode = new int[3] { 2, 0, 0 };
-    public static int[] playerInt = new int[4] { 1, 0x7D0, -300, -400 };
+    public static int[] playerInt = new int[4] { 100, 0x7D0, -3, -4 };
     public static int amountOfPlayers = 1;
     public static bool playSound = true;
     public static bool adConsented = false;

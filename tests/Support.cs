@@ -1,0 +1,29 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh start in its own save folder, and ways to reach the scene's objects.</summary>
+static class Play
+{
+    public static GameConsole Fresh(int seed = 1)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "dice-tests", Path.GetRandomFileName());
+        return new GameConsole(dir, seed);
+    }
+
+    /// <summary>Runs the commands, each on its own line, and fails on any script exception.</summary>
+    public static string Do(this GameConsole game, string commands)
+    {
+        string output = string.Join("\n", commands.Split('\n').Select(game.Run));
+        Assert.Empty(Engine.Errors);
+        return output;
+    }
+
+    public static T Find<T>(string name) where T : Component =>
+        Engine.Objects.First(o => o.name == name).GetComponent<T>();
+
+    public static T[] All<T>() => Engine.Objects.SelectMany(o => o.GetComponents<T>()).ToArray();
+}
