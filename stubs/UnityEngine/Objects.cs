@@ -210,7 +210,7 @@ namespace UnityEngine
                     bool engineType = t.Assembly == typeof(Object).Assembly;
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsNotSerialized || f.IsInitOnly) continue;
+                        if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                         if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                         f.SetValue(pair.Value, MapValue(f.GetValue(src), map));
                     }
