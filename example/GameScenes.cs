@@ -118,6 +118,7 @@ static partial class Scenes
         {
             var row = Ui("Row" + i, canvas, 0, 150 - 60 * i).gameObject.Add<LeaderboardPanel>();
             row.textFields = new[] { "Place", "Name", "Won", "Lost", "Played" }.Select(n => Label(n, row.transform)).ToArray();
+            row.textFields[0].text = i.ToString();
             return row;
         }).ToArray();
         Btn("Back", canvas, board.btnBack_Clicked);

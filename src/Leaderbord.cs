@@ -147,8 +147,8 @@ public class Leaderbord : MonoBehaviour
 		}
 
 		LeaderboardItem testItem;
-		// Looks at player slots 0–14; players with no games are left off.
-		for (int i = 0; i < 15; i++) {
+		// Looks at all 25 player slots; players with no games are left off.
+		for (int i = 0; i < 25; i++) {
 			if (ApplicationStatic.GetPlayerInUse (i)==true) {
 				Debug.Log (ApplicationStatic.GetPlayerName (i) + " has played " + ApplicationStatic.GetPlayerGames (i));
 				if (ApplicationStatic.GetPlayerGames (i) > 0) {

@@ -16,7 +16,7 @@ public class Rules : MonoBehaviour {
 	}
 
 	public void BackToMenu () {
-		Application.LoadLevel ("StartMenuNew");
+		Application.LoadLevel ("Start");
 	}
 
 	// Update is called once per frame
