@@ -161,6 +161,8 @@ public class GameConsole
             var ndie = o.GetComponent<NDice>();
             if (ndie != null)
                 lines.Add($"die {Name(o)} {(ndie.value > 0 ? "value " + ndie.value : "unread")} at {ndie.transform.position}{(ndie.selected ? " selected" : "")}");
+            var hand = o.GetComponent<NPlayer>();
+            if (hand != null && hand.diceInHand.Count > 0) lines.Add($"hand {string.Join(", ", hand.diceInHand.Select(d => d.value))}");
             var menuDie = o.GetComponent<SimpleDiceHandler>();
             if (menuDie != null)
                 lines.Add($"die {Name(o)} {menuDie.renderers.FirstOrDefault(r => r.enabled)?.material?.name ?? "hidden"} at {menuDie.transform.position}");
@@ -172,7 +174,7 @@ public class GameConsole
                 source.oneShots.Clear();
             }
         }
-        if (SoundManager.instance != null)
+        if (SoundManager.instance != null && SoundManager.instance.masterMixer.values.Count > 0)
             lines.Add("mixer " + string.Join(", ", SoundManager.instance.masterMixer.values.Select(p => $"{p.Key} {p.Value:0.##}")));
         if (BannerView.AnyShown) lines.Add("banner shown");
         return string.Join("\n", lines);

@@ -5,12 +5,7 @@ using Xunit;
 
 public class MenuTests
 {
-    static GameConsole Menu()
-    {
-        var game = Play.Fresh();
-        game.Do("scene Start\nwait 2");
-        return game;
-    }
+    static GameConsole Menu() => Play.Scene("Start", 2);
 
     static string Sprite(string seat) => Play.Find<UIPlayerButton>(seat).imgGeneric.enabled
         ? Play.Find<UIPlayerButton>(seat).imgGeneric.sprite.name : Play.Find<UIPlayerButton>(seat).imgCustom.sprite.name;

@@ -6,12 +6,7 @@ using Xunit;
 
 public class NGameTests
 {
-    static GameConsole Field()
-    {
-        var game = Play.Fresh();
-        game.Do("scene NGame\nwait 0.2");
-        return game;
-    }
+    static GameConsole Field() => Play.Scene("NGame", 0.2f);
 
     static NDice[] Dice => Play.All<NDice>();
     static NGame Game => Play.Find<NGame>("NGame");

@@ -14,6 +14,14 @@ static class Play
         return new GameConsole(dir, seed);
     }
 
+    /// <summary>A fresh start that has loaded the scene and run it for a while.</summary>
+    public static GameConsole Scene(string name, float seconds)
+    {
+        var game = Fresh();
+        game.Do($"scene {name}\nwait {seconds}");
+        return game;
+    }
+
     /// <summary>Runs the commands, each on its own line, and fails on any script exception.</summary>
     public static string Do(this GameConsole game, string commands)
     {

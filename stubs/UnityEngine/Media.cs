@@ -88,7 +88,6 @@ namespace UnityEngine
         static readonly List<Touch> current = new List<Touch>();
         public static Vector3 acceleration;
         public static Touch[] touches => current.ToArray();
-        public static int touchCount => current.Count;
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
         /// <summary>The key counts as released during the next frame.</summary>

@@ -23,10 +23,8 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
@@ -60,8 +58,6 @@ namespace UnityEngine
         public GameObject() : this("New Game Object") { }
 
         public Transform transform => trans;
-        public GameObject gameObject => this;
-        public bool activeInHierarchy => !destroyed;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -103,13 +99,6 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return default;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            var list = new List<T>(components.OfType<T>());
-            foreach (Transform child in trans) list.AddRange(child.gameObject.GetComponentsInChildren<T>());
-            return list.ToArray();
         }
 
         /// <summary>Calls the named method on every behaviour of this object that has one.</summary>

@@ -29,7 +29,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
@@ -39,7 +38,6 @@ namespace UnityEngine
 
         public void Sleep() { sleeping = true; velocity = Vector3.zero; force = Vector3.zero; }
         public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() => sleeping;
 
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
 

@@ -66,18 +66,13 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
+    public class Button : Behaviour
     {
         public UnityEvent onClick = new UnityEvent();
         public Image image => GetComponent<Image>();
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Behaviour
     {
         bool on;
         public ToggleGroup group;
@@ -113,7 +108,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Behaviour
     {
         float current;
         public float minValue = 0f, maxValue = 1f;
@@ -133,7 +128,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : Behaviour
     {
         public string text = "";
     }
