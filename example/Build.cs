@@ -47,6 +47,14 @@ static class Build
         return button;
     }
 
+    /// <summary>A die's two meshes; Mesh0, the sixth dice's mesh, holds its own material, as the scene's mesh does.</summary>
+    public static MeshRenderer[] Meshes(Transform die)
+    {
+        var meshes = new[] { Obj("Mesh0", die).Add<MeshRenderer>(), Obj("Mesh1", die).Add<MeshRenderer>() };
+        meshes[0].material = new Material("dice_mesh0");
+        return meshes;
+    }
+
     public static Sprite[] Sheet(params string[] names) => names.Select(n => new Sprite(n)).ToArray();
 
     /// <summary>A box collider: a table, wall or ground, positioned and scaled.</summary>

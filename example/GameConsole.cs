@@ -124,6 +124,12 @@ public class GameConsole
         return alpha;
     }
 
+    /// <summary>The material of a die's shown mesh.</summary>
+    static string Material(Renderer[] meshes) => meshes.FirstOrDefault(r => r.enabled)?.material?.name ?? "hidden";
+
+    /// <summary>How many plays of each particle system look has shown already.</summary>
+    static readonly Dictionary<ParticleSystem, int> particlePlaysShown = new Dictionary<ParticleSystem, int>();
+
     /// <summary>What a player would see now.</summary>
     public static string Look()
     {
@@ -157,7 +163,7 @@ public class GameConsole
             else if (rect != null && rect.childCount > 0 && rect.parent != null && o.GetComponent<Button>() == null) lines.Add($"panel {Name(o)} at {Pos(rect.anchoredPosition)}");
             var die = o.GetComponent<Dice>();
             if (die != null)
-                lines.Add($"die {die.diceId + 1} face {die.currentSideUp} at {die.transform.position}{(die.saved ? " saved" : "")}{(die.keep && !die.saved ? " kept" : "")}");
+                lines.Add($"die {die.diceId + 1} face {die.currentSideUp} {Material(die.renderers)} at {die.transform.position}{(die.saved ? " saved" : "")}{(die.keep && !die.saved ? " kept" : "")}");
             var ndie = o.GetComponent<NDice>();
             if (ndie != null)
                 lines.Add($"die {Name(o)} {(ndie.value > 0 ? "value " + ndie.value : "unread")} at {ndie.transform.position}{(ndie.selected ? " selected" : "")}");
@@ -165,7 +171,13 @@ public class GameConsole
             if (hand != null && hand.diceInHand.Count > 0) lines.Add($"hand {string.Join(", ", hand.diceInHand.Select(d => d.value))}");
             var menuDie = o.GetComponent<SimpleDiceHandler>();
             if (menuDie != null)
-                lines.Add($"die {Name(o)} {menuDie.renderers.FirstOrDefault(r => r.enabled)?.material?.name ?? "hidden"} at {menuDie.transform.position}");
+                lines.Add($"die {Name(o)} {Material(menuDie.renderers)} at {menuDie.transform.position}");
+            foreach (var particles in o.GetComponents<ParticleSystem>())
+                if (particles.plays > particlePlaysShown.GetValueOrDefault(particles))
+                {
+                    lines.Add($"particles {Name(o)} played");
+                    particlePlaysShown[particles] = particles.plays;
+                }
             foreach (var source in o.GetComponents<AudioSource>())
             {
                 if (source.clip != null)

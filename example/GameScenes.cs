@@ -181,7 +181,7 @@ static partial class Prefabs
         dice.sides = markers.Select((p, i) => Obj("Side" + (i + 1), dice.transform, p.x, p.y, p.z).transform).ToArray();
         dice.highlight = Obj("Highlight", dice.transform);
         dice.highlight.Add<MeshRenderer>();
-        dice.renderers = new[] { Obj("Mesh0", dice.transform).Add<MeshRenderer>(), Obj("Mesh1", dice.transform).Add<MeshRenderer>() };
+        dice.renderers = Meshes(dice.transform);
         dice.diceMats = Enumerable.Range(0, 6).Select(i => new Material("dice_" + i)).ToArray();
         dice.sparks = Enumerable.Range(1, 7).Select(i => Obj("Spark" + i, dice.transform).Add<ParticleSystem>()).ToArray();
         dice.soundfx = new AudioClip[0];

@@ -76,7 +76,7 @@ static partial class Scenes
             dice[i].trans = die.transform;
             dice[i].rbody = die.Add<Rigidbody>();
             die.Add<BoxCollider>();
-            dice[i].renderers = new[] { Obj("Mesh0", die.transform).Add<MeshRenderer>(), Obj("Mesh1", die.transform).Add<MeshRenderer>() };
+            dice[i].renderers = Meshes(die.transform);
         }
 
         var canvas = Obj("Canvas").transform;
