@@ -179,9 +179,16 @@ public static class ApplicationStatic
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SettingsBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/consent.dat", FileMode.Open);
-            AdConsent data = (AdConsent)bf.Deserialize(file);
-            file.Close();
-            adConsented = data.agreed;
+            try
+            {
+                AdConsent data = (AdConsent)bf.Deserialize(file);
+                file.Close();
+                adConsented = data.agreed;
+            }
+            catch (Exception)
+            {
+                file.Close();
+            }
         }
         if (File.Exists(Application.persistentDataPath + "/playerSettings.dat"))
         {

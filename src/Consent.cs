@@ -7,8 +7,9 @@ public class Consent : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		ApplicationStatic.LoadSettings();
-		// Start always moves on to Intro after loading settings, whether or not consent was saved.
-		Application.LoadLevel("Intro");
+		// Start moves on to Intro only when consent was saved; otherwise the choice is shown.
+		if (ApplicationStatic.adConsented)
+			Application.LoadLevel("Intro");
 	}
 
 	public void Agree() {

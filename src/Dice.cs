@@ -41,13 +41,15 @@ public class Dice : MonoBehaviour
 		{
 			renderers[0].enabled = true;
 			renderers[1].enabled = false;
+			activeRenderer = 0;
 		}
 		else
 		{
 			renderers[0].enabled = false;
 			renderers[1].enabled = true;
+			activeRenderer = 1;
 		}
-		// With dice index 5 renderer 0 is shown, yet the material always goes to renderer 1.
+		// The material and the shadow switches go to the renderer shown.
 		renderers[activeRenderer].sharedMaterial = diceMats[diceindex];
 	}
 

@@ -169,7 +169,7 @@ public class Game : MonoBehaviour {
 		if(activePlayer == -1){ // first round
 			activePlayer++;
 			if(activePlayer > amountOfPlayers){ activePlayer = 0; }
-			player = players[activePlayer];
+			player = playerAtPos[activePlayer];
 			playerAtPos[0].SetSelected();
 			
 		}else{

@@ -110,6 +110,8 @@ public class NGame : MonoBehaviour
 	void PanningOver (TKPanRecognizer r)
 	{
 		diceCup.Drop ();
+		senseSwipe = true;
+		sensePan = false;
 	}
 
 	public void AddDiceToField (NDice die)

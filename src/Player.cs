@@ -17,6 +17,7 @@ public class Player : MonoBehaviour
 	Vector2[] positions = new Vector2[4];
 	
 	bool isPeaking, isSelected;
+	Coroutine peakClosing;
 
 	public Game parent;
 
@@ -165,7 +166,10 @@ public class Player : MonoBehaviour
 
 			isPeaking = true;
 
-			StartCoroutine(ClosePeakSoon());
+			// A close still pending from an earlier peek would cut this one short.
+			if (peakClosing != null)
+				StopCoroutine(peakClosing);
+			peakClosing = StartCoroutine(ClosePeakSoon());
 		}
 		else {
 			ClosePeak();

@@ -15,14 +15,15 @@ public class SimpleDiceHandler : MonoBehaviour {
     }
 
     public void SetMaterial(Material mat, int matId) {
-        // Ids above 4 use renderer 0, the others renderer 1, but the material always goes to
-        // activeRenderer.
+        // Ids above 4 use renderer 0, the others renderer 1; the material goes to the one shown.
         if (matId > 4) {
             renderers[0].enabled = true;
             renderers[1].enabled = false;
+            activeRenderer = 0;
         } else {
             renderers[0].enabled = false;
             renderers[1].enabled = true;
+            activeRenderer = 1;
         }
 
         renderers[activeRenderer].material = mat;

@@ -131,10 +131,13 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// isStopping stops a second call from starting a second fade while one is running.
+    /// isStopping stops a second call from starting a second fade while one is running. With no
+    /// track set there is nothing to stop; a fade-in still running is cut short and faded out.
     /// </summary>
     public void StopTrack() {
-        if(!isStopping) {
+        if(!isStopping && currentTrack != -1) {
+            StopAllCoroutines();
+            isPlayingMusic = true;
             isStopping = true;
             fadeTime = 1.5f;
             StartCoroutine(FadeMusic());
@@ -185,6 +188,13 @@ public class SoundManager : MonoBehaviour
         musicSource.clip = musicTracks[trackIndex];
         currentTrack = trackIndex;
 
+        // A fade-out still running is cut short, so it can't stop this track when it ends.
+        if (isStopping) {
+            StopAllCoroutines();
+            isStopping = false;
+            isPlayingMusic = false;
+        }
+
         if (!isPlayingMusic) {
             musicSource.volume = 0.0f;
             musicSource.Play();
@@ -200,6 +210,13 @@ public class SoundManager : MonoBehaviour
     public void PlayTrack(int trackIndex) {
         musicSource.clip = musicTracks[trackIndex];
         currentTrack = trackIndex;
+
+        // A fade-out still running is cut short, so it can't stop this track when it ends.
+        if (isStopping) {
+            StopAllCoroutines();
+            isStopping = false;
+            isPlayingMusic = false;
+        }
 
         if (!isPlayingMusic) {
             musicSource.volume = 0.0f;

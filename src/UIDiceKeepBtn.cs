@@ -54,6 +54,7 @@ public class UIDiceKeepBtn : MonoBehaviour
 			timeBumped += Time.deltaTime;
 			yield return null;
 		}
+		mainRect.anchoredPosition = startPos;
 	}
 
 	public void Fail ()

@@ -49,9 +49,10 @@ public class UIEditPlayer : MonoBehaviour, IUIOpener {
 			}
 			if (ApplicationStatic.GetPlayerInUse (playerIndex)) {
 				playerName = ApplicationStatic.GetPlayerName (playerIndex);
-				// An empty saved name leaves the field holding its previous text.
 				if (playerName.Length > 0) {
 					playerNameInput.text = playerName;
+				} else {
+					playerNameInput.text = string.Empty;
 				}
 			} else {
 				playerNameInput.text = string.Empty;

@@ -105,13 +105,14 @@ public class UIPlayerOptions : MonoBehaviour
 	/// </summary>
 	public void ShowPanel ()
 	{
-		if (isOpen == false) {
+		if (isOpen == false && btnNum != -1) {
 			isOpen = true;
 			openInt = btnNum;
 			TransformFunctions.instance.MoveInCanvas (mainRect, closedPos, openPos [btnNum], 0.2f);
 		} else {
 			if (openInt != btnNum && btnNum != -1) {
 				TransformFunctions.instance.MoveInCanvas (mainRect, openPos [openInt], openPos [btnNum], 0.2f);
+				openInt = btnNum;
 			}
 			
 		}

@@ -48,10 +48,12 @@ public class LaunchTests
     }
 
     [Fact]
-    public void ConsentMovesOnToTheIntroWhichPlaysItsMusicFadesInTheLogoAndAsksForTheMenu()
+    public void ConsentWaitsForAnAnswerThenTheIntroPlaysItsMusicFadesInTheLogoAndAsksForTheMenu()
     {
         var game = Play.Fresh();
         game.Do("wait 0.1");
+        Assert.Equal("Consent", Engine.SceneName);
+        game.Do("tap Agree\nwait 0.1");
         Assert.Equal("Intro", Engine.SceneName);
 
         game.Do("wait 3");
@@ -64,5 +66,13 @@ public class LaunchTests
         Assert.Equal("Intro", Engine.SceneName);
         game.Do("wait 0.4");
         Assert.Equal("Start", Engine.SceneName);
+
+        game = new GameConsole(Application.persistentDataPath);
+        game.Do("wait 0.1");
+        Assert.Equal("Intro", Engine.SceneName);
+        // The menu's music, asked for while the intro's music fades out, keeps playing.
+        game.Do("wait 8.5\nscene Start\nwait 3");
+        Assert.Equal(2, SoundManager.instance.TrackPlaying);
+        Assert.True(SoundManager.instance.musicSource.isPlaying);
     }
 }

@@ -100,6 +100,8 @@ public class MenuTests
         ApplicationStatic.LoadSettings();
         Assert.Equal(4, ApplicationStatic.GetDiceIndex());
         Assert.Equal(1, Alpha("SettingsBar"));
+        game.Do("tap Dice\nwait 0.5\ntap Dice5\nwait 0.5");
+        Assert.Equal("dice_5", MenuDiceMaterial());
     }
 
     [Fact]

@@ -38,6 +38,9 @@ public class NGameTests
         game.Do("wait 2");
         Assert.All(Dice, d => Assert.InRange(d.value, 1, 6));
         Assert.All(Dice, d => Assert.Equal(0.5f, d.transform.position.y, 3));
+
+        game.Do("drag 160 250 160 60 0.2\nwait 1");
+        Assert.Equal(0, Game.diceField.diceOnField);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
@@ -104,5 +105,10 @@ public class OtherScenesTests
         game = Play.Fresh();
         Assert.Equal("the game closes", game.Do("tap Disagree"));
         Assert.True(game.Ended);
+
+        File.WriteAllBytes(Application.persistentDataPath + "/consent.dat", new byte[] { 0, 1, 2 });
+        ApplicationStatic.adConsented = false;
+        new GameConsole(Application.persistentDataPath).Do("wait 0.1");
+        Assert.Equal("Consent", Engine.SceneName);
     }
 }

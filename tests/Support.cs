@@ -11,6 +11,7 @@ static class Play
     public static GameConsole Fresh(int seed = 1)
     {
         string dir = Path.Combine(Path.GetTempPath(), "dice-tests", Path.GetRandomFileName());
+        ApplicationStatic.adConsented = false;
         return new GameConsole(dir, seed);
     }
 

@@ -134,6 +134,8 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true;
