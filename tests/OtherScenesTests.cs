@@ -107,7 +107,6 @@ public class OtherScenesTests
         Assert.True(game.Ended);
 
         File.WriteAllBytes(Application.persistentDataPath + "/consent.dat", new byte[] { 0, 1, 2 });
-        ApplicationStatic.adConsented = false;
         new GameConsole(Application.persistentDataPath).Do("wait 0.1");
         Assert.Equal("Consent", Engine.SceneName);
     }
