@@ -61,7 +61,7 @@ public static class ApplicationStatic
 {
     static bool environmentSet = false;
     public static int[] playerMode = new int[3] { 2, 0, 0 };
-    public static int[] playerInt = new int[4] { 100, 0x7D0, -3, -4 };
+    public static int[] playerInt = new int[4] { 100, 2000, -3, -4 };
     public static int amountOfPlayers = 1;
     public static bool playSound = true;
     public static bool adConsented = false;
@@ -85,12 +85,11 @@ public static class ApplicationStatic
     public static bool WillThrow(int dicesLeft,double personality)
     {
         // Range with int arguments excludes the top, so r is a whole number from 0 to 99.
-        double r = Convert.ToDouble(UnityEngine.Random.Range(0, 100));
-        double diceL = Convert.ToDouble(dicesLeft);
-        double wot = (1.0 - Math.Pow(0.6666666666666666, diceL)) * 100.0;
-        double aggr = personality / (7.0 - diceL);
-        wot += aggr;
-        return r <= wot;
+        double r = UnityEngine.Random.Range(0, 100);
+        double throwChance = (1.0 - Math.Pow(2.0 / 3.0, dicesLeft)) * 100.0;
+        double aggr = personality / (7.0 - dicesLeft);
+        throwChance += aggr;
+        return r <= throwChance;
     }
 
     public static void SetSound(bool state)

@@ -47,7 +47,7 @@ public class Player : MonoBehaviour
 		positions[3] = new Vector2(1f, -384f);
 		// A whole number from 0 to 19, since the int overload of Random.Range leaves out its upper
 		// bound.
-		personality = Convert.ToDouble(UnityEngine.Random.Range(0, 20));
+		personality = UnityEngine.Random.Range(0, 20);
     }
 
 	public void PlayerButtonClicked(UIPlayerButton btn) {
