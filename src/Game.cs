@@ -96,7 +96,7 @@ public class Game : MonoBehaviour {
 		// create all 6 dices
 		dices = new GameObject[6];
 		for(int i=0; i<6; i++){
-			dices[i] = Instantiate(dicePrefab, new Vector3(1.5f*i,-40,12),Quaternion.identity) as GameObject;
+			dices[i] = Instantiate(dicePrefab, new Vector3(1.5f*i,-40,12),Quaternion.identity);
 		}
 		
 		// cache dice scripts
@@ -799,8 +799,6 @@ public class Game : MonoBehaviour {
 	}
 	 
 	public void RekeepDice( Dice dice){
-		int diceID = dice.currentIndexUp;
-		
 		dice.keep = true;
 		if(GetScore() > 0){
 		   Validate(true);
@@ -845,11 +843,9 @@ public class Game : MonoBehaviour {
 		int tempSideUp;
 		
 		
-		int totalRolledSideUps = 0;
 		int countPair = 0;
 		
 		bool sameSide = true;
-		int totalPairs = 0;
 		
 		int[] sideUpValues = new int[6];
 
@@ -935,9 +931,6 @@ public class Game : MonoBehaviour {
 		int totalPairs = 0;
 		
 		int[] sideUpValues = new int[6];
-		int singlesCount = 0;
-
-		int enabledDice = 0;
 		
 		foreach(Dice die in diceScripts){
 			if(!die.saved){
@@ -955,8 +948,6 @@ public class Game : MonoBehaviour {
 			}
 			
 			if(sideValues == 1){ singles++;}
-			
-			enabledDice++;
 		}
 
 		if(singles < 6){
@@ -1363,8 +1354,8 @@ public class Game : MonoBehaviour {
 					diceScripts[i].TurnOffKinematic();
 					diceScripts[i].WakeUp();
 					diceScripts[i].rbody.AddTorque(
-					             (float)Random.Range(600,1200), // pitch 
-					             (float)rndYaw, 				// yaw 
+					             Random.Range(600,1200), // pitch 
+					             rndYaw, 				// yaw 
 					             0f								// roll 
 					             );
 					diceScripts[i].rbody.AddForce(
@@ -1391,8 +1382,8 @@ public class Game : MonoBehaviour {
 				diceScripts[i].rbody.isKinematic = false;
 				diceScripts[i].rbody.WakeUp();
 				diceScripts[i].rbody.AddTorque(
-				             (float)rndYaw, 							// pitch  
-				             (float)Random.Range(1200,600), // yaw  
+				             rndYaw, 							// pitch  
+				             Random.Range(1200,600), // yaw  
 				             0f									// roll  
 				             );
 				diceScripts[i].rbody.AddForce(
