@@ -66,12 +66,12 @@ public class LeaderboardItem : IComparable
 		games = ApplicationStatic.GetPlayerGames (playerIndex); 
 		// Checking wins avoids dividing by zero games; e.g. 3 wins in 4 games gives 0.75.
 		if (wins > 0) {
-			rating = ((float)wins / (float)games);
+			rating = (float)wins / games;
 		} else {
 			rating = 0f;
 
 		}
-		score = (wins);
+		score = wins;
 
 	}
 
@@ -146,14 +146,12 @@ public class Leaderbord : MonoBehaviour
 			SoundManager.instance.PlayTrack (2);
 		}
 
-		LeaderboardItem testItem;
 		// Looks at all 25 player slots; players with no games are left off.
 		for (int i = 0; i < 25; i++) {
 			if (ApplicationStatic.GetPlayerInUse (i)==true) {
 				Debug.Log (ApplicationStatic.GetPlayerName (i) + " has played " + ApplicationStatic.GetPlayerGames (i));
 				if (ApplicationStatic.GetPlayerGames (i) > 0) {
-					testItem = new LeaderboardItem (i);
-					items.Add (testItem);
+					items.Add (new LeaderboardItem (i));
 				}
 
 			}

@@ -47,7 +47,7 @@ public class UIDiceKeepBtn : MonoBehaviour
 			// starts.
 			float theta = Time.timeSinceLevelLoad / frequency;
 			float distance = amplitude * Mathf.Sin (theta);			// the sinusoidal calculation
-			float distX = startPos.x + (1 * distance);
+			float distX = startPos.x + distance;
 			float distY = startPos.y;
 
 			mainRect.anchoredPosition = new Vector2 (distX, distY);

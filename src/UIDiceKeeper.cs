@@ -117,7 +117,7 @@ public class UIDiceKeeper : MonoBehaviour
 		// six dice would run past buttons.
 		listOfDice.Clear ();
 		listOfDice = game.GetAvailabeDice ();
-		int scorePercent;
+		int score;
 		for (int i = 0; i < 6; i++) {
 			buttons [i].Disable ();
 		}
@@ -127,11 +127,11 @@ public class UIDiceKeeper : MonoBehaviour
 
 			}
 		} 
-		scorePercent = game.GetScore ();
-		txtScore.text = scorePercent.ToString ();
+		score = game.GetScore ();
+		txtScore.text = score.ToString ();
 
 		// A score of 0 finalizes at once, which also slides the panel shut if it is open.
-		if (scorePercent > 0) {
+		if (score > 0) {
 
 			if (isOpen == false) {
 				isOpen = true;

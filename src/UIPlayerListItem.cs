@@ -8,7 +8,7 @@ public class UIPlayerListItem : MonoBehaviour {
 
 	private string playerName;
 	private int wins;
-	private int losses;
+	private int games;
 
 	private int playerIndex;
 	private UIPlayerList parent;
@@ -25,8 +25,7 @@ public class UIPlayerListItem : MonoBehaviour {
 
 		playerName = ApplicationStatic.GetPlayerName (playerIndex);
 		wins = ApplicationStatic.GetPlayerWins (playerIndex);
-		// losses is filled from the stored games count.
-		losses = ApplicationStatic.GetPlayerGames (playerIndex);
+		games = ApplicationStatic.GetPlayerGames (playerIndex);
 
 		txtPlayerName.text = playerName;
 	}
