@@ -46,10 +46,9 @@ public class DarkFader : MonoBehaviour {
 		SceneManager.LoadScene (sceneName);
 	}
 
-	IEnumerator LerpColor(Color clrFrom, Color clrTo, float lrpTime) {
+	IEnumerator LerpColor(Color clrFrom, Color clrTo, float lerpTime) {
 		bussy = true;
 		float currentLerpTime = 0;
-		float lerpTime = lrpTime;
 
 		// Alpha follows elapsed time over the lerp time. Fading to black, 0.75 s of 1.5 s gives
 		// perc 0.5 and alpha 0.5.

@@ -60,9 +60,8 @@ public class PreStart : MonoBehaviour {
         SceneManager.LoadScene("Start");
     }
 
-    IEnumerator LerpColorAnim(Image affectedObject, Color clrFrom, Color clrTo, float lrpTime) {
+    IEnumerator LerpColorAnim(Image affectedObject, Color clrFrom, Color clrTo, float lerpTime) {
         float currentLerpTime = 0.0f;
-        float lerpTime = lrpTime;
 
         while(currentLerpTime < lerpTime) {
             currentLerpTime += Time.deltaTime;

@@ -69,12 +69,12 @@ public class TransformFunctions : MonoBehaviour {
         StartCoroutine(RotateSelfSecondsNow(affectedObject, axises, speedInDegreesPerSecond, timeInSeconds));
     }
 
-    public void LerpSpriteColor(SpriteRenderer affectedObject, Color clrFrom, Color clrTo, float lrpTime) {
-        StartCoroutine(LerpSpriteColorAnim(affectedObject, clrFrom, clrTo, lrpTime));
+    public void LerpSpriteColor(SpriteRenderer affectedObject, Color clrFrom, Color clrTo, float lerpTime) {
+        StartCoroutine(LerpSpriteColorAnim(affectedObject, clrFrom, clrTo, lerpTime));
     }
 
-    public void LerpImageColor(Image affectedObject, Color clrFrom, Color clrTo, float lrpTime) {
-        StartCoroutine(LerpImageColorAnim(affectedObject, clrFrom, clrTo, lrpTime));
+    public void LerpImageColor(Image affectedObject, Color clrFrom, Color clrTo, float lerpTime) {
+        StartCoroutine(LerpImageColorAnim(affectedObject, clrFrom, clrTo, lerpTime));
     }
 
     public void DimCanvasGroupAlpha(CanvasGroup affectedObject) {
@@ -127,15 +127,12 @@ public class TransformFunctions : MonoBehaviour {
         StartCoroutine(LerpToggleCanvasGroupAlpha(affectedObject, fromAlpha, toAlpha, lerpTime));
     }
 
-    private IEnumerator LerpToggleCanvasGroupAlpha(CanvasGroup affectedObject, float lrpFrom, float lrpTo, float timeInSeconds) {
+    private IEnumerator LerpToggleCanvasGroupAlpha(CanvasGroup affectedObject, float lerpFrom, float lerpTo, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = timeInSeconds;
-        float lerpFrom = lrpFrom;
-        float lerpTo = lrpTo;
         while (currentLerpTime < lerpTime) {
             // Unscaled time keeps panel fades running while Time.timeScale is 0.
             currentLerpTime += Time.unscaledDeltaTime;
-            // Clamping makes the last frame land exactly on lrpTo. A time of zero or less skips
+            // Clamping makes the last frame land exactly on lerpTo. A time of zero or less skips
             // the loop, so alpha is not changed.
             if (currentLerpTime > lerpTime) {
                 currentLerpTime = lerpTime;
@@ -183,9 +180,8 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    private IEnumerator LerpImageColorAnim(Image affectedObject, Color clrFrom, Color clrTo, float lrpTime) {
+    private IEnumerator LerpImageColorAnim(Image affectedObject, Color clrFrom, Color clrTo, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         while (currentLerpTime < lerpTime) {
             currentLerpTime += Time.deltaTime;
             if (currentLerpTime > lerpTime) {
@@ -199,9 +195,8 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    private IEnumerator LerpSpriteColorAnim(SpriteRenderer affectedObject, Color clrFrom, Color clrTo, float lrpTime) {
+    private IEnumerator LerpSpriteColorAnim(SpriteRenderer affectedObject, Color clrFrom, Color clrTo, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         while (currentLerpTime < lerpTime) {
             currentLerpTime += Time.deltaTime;
             if (currentLerpTime > lerpTime) {
@@ -215,9 +210,8 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    private IEnumerator LerpPositionCanvas(RectTransform affectedObject, Vector2 fromPos, Vector2 toPos, float lrpTime) {
+    private IEnumerator LerpPositionCanvas(RectTransform affectedObject, Vector2 fromPos, Vector2 toPos, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         while (currentLerpTime < lerpTime) {
             // Unscaled time, like the panel fades; the other moves, scales and colour fades use
             // scaled time.
@@ -233,9 +227,8 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    private IEnumerator LerpScale(Transform affectedObject, Vector3 fromScale, Vector3 toScale, float lrpTime) {
+    private IEnumerator LerpScale(Transform affectedObject, Vector3 fromScale, Vector3 toScale, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         while (currentLerpTime < lerpTime) {
             currentLerpTime += Time.deltaTime;
             if (currentLerpTime > lerpTime) {
@@ -249,9 +242,8 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    private IEnumerator LerpPosition(Transform affectedObject, Vector3 fromPos, Vector3 toPos, float lrpTime) {
+    private IEnumerator LerpPosition(Transform affectedObject, Vector3 fromPos, Vector3 toPos, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         while (currentLerpTime < lerpTime) {
             currentLerpTime += Time.deltaTime;
             if (currentLerpTime > lerpTime) {
@@ -265,13 +257,12 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    public void MoveX(Transform affectedObject, float toPosX, float lrpTime) {
-        StartCoroutine(LerpPositionX(affectedObject, toPosX, lrpTime));
+    public void MoveX(Transform affectedObject, float toPosX, float lerpTime) {
+        StartCoroutine(LerpPositionX(affectedObject, toPosX, lerpTime));
     }
 
-    private IEnumerator LerpPositionX(Transform affectedObject, float toPosX, float lrpTime) {
+    private IEnumerator LerpPositionX(Transform affectedObject, float toPosX, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         // The start x is read when the call is made, so MoveX continues from wherever the object
         // is.
         float fromPosX = affectedObject.position.x;
@@ -290,9 +281,8 @@ public class TransformFunctions : MonoBehaviour {
         }
     }
 
-    private IEnumerator LerpPositionLocal(Transform affectedObject, Vector3 fromPos, Vector3 toPos, float lrpTime) {
+    private IEnumerator LerpPositionLocal(Transform affectedObject, Vector3 fromPos, Vector3 toPos, float lerpTime) {
         float currentLerpTime = 0;
-        float lerpTime = lrpTime;
         while (currentLerpTime < lerpTime) {
             currentLerpTime += Time.deltaTime;
             if (currentLerpTime > lerpTime) {
