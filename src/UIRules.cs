@@ -19,9 +19,9 @@ public class UIRules : MonoBehaviour {
     public void Open(IUIOpener opener) {
         this.opener = opener;
 
-        ruleTogglers[0].isOn = ApplicationStatic.GetRule(0);
-        ruleTogglers[1].isOn = ApplicationStatic.GetRule(1);
-        ruleTogglers[2].isOn = ApplicationStatic.GetRule(2);
+        ruleTogglers[0].isOn = ApplicationStatic.GetRule((int)XMLGameSettings.SETTING.DICE_SELECTION);
+        ruleTogglers[1].isOn = ApplicationStatic.GetRule((int)XMLGameSettings.SETTING.GOAL_PENALTY);
+        ruleTogglers[2].isOn = ApplicationStatic.GetRule((int)XMLGameSettings.SETTING.SIX_FREE_ROLL);
 
         // 7 is the fallback, so a stored entry score that is not 0, 250, 500, 750 or 1000 shows as
         // 1000.
@@ -71,9 +71,9 @@ public class UIRules : MonoBehaviour {
             osValue += 1;
         }
 
-        ApplicationStatic.SetRule(0, ruleTogglers[0].isOn);
-        ApplicationStatic.SetRule(1, ruleTogglers[1].isOn);
-        ApplicationStatic.SetRule(2, ruleTogglers[2].isOn);
+        ApplicationStatic.SetRule((int)XMLGameSettings.SETTING.DICE_SELECTION, ruleTogglers[0].isOn);
+        ApplicationStatic.SetRule((int)XMLGameSettings.SETTING.GOAL_PENALTY, ruleTogglers[1].isOn);
+        ApplicationStatic.SetRule((int)XMLGameSettings.SETTING.SIX_FREE_ROLL, ruleTogglers[2].isOn);
         ApplicationStatic.SetScoreBeforeSave(foundOS);
 
         ApplicationStatic.SaveGameSettings();
