@@ -184,16 +184,22 @@ public class SoundManager : MonoBehaviour
         isStopping = false;
     }
 
-    public void PlayTrackNoFade(int trackIndex) {
-        musicSource.clip = musicTracks[trackIndex];
-        currentTrack = trackIndex;
-
-        // A fade-out still running is cut short, so it can't stop this track when it ends.
+    /// <summary>
+    /// A fade-out still running is cut short, so it can't stop a new track when it ends.
+    /// </summary>
+    void CancelFadeOut() {
         if (isStopping) {
             StopAllCoroutines();
             isStopping = false;
             isPlayingMusic = false;
         }
+    }
+
+    public void PlayTrackNoFade(int trackIndex) {
+        musicSource.clip = musicTracks[trackIndex];
+        currentTrack = trackIndex;
+
+        CancelFadeOut();
 
         if (!isPlayingMusic) {
             musicSource.volume = 0.0f;
@@ -211,12 +217,7 @@ public class SoundManager : MonoBehaviour
         musicSource.clip = musicTracks[trackIndex];
         currentTrack = trackIndex;
 
-        // A fade-out still running is cut short, so it can't stop this track when it ends.
-        if (isStopping) {
-            StopAllCoroutines();
-            isStopping = false;
-            isPlayingMusic = false;
-        }
+        CancelFadeOut();
 
         if (!isPlayingMusic) {
             musicSource.volume = 0.0f;
